@@ -1,0 +1,14 @@
+namespace CarsBattleRoyal
+{
+    public enum GameState
+    {
+        // The state before the menu starts.
+        None,
+        MainMenu,
+        Settings,
+        MapSelect,
+        LoadGame,
+        EndGame,
+        Quit
+    }
+}
