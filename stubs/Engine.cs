@@ -92,7 +92,7 @@ namespace UnityEngine
         {
             Coroutine coroutine = new Coroutine { owner = this, routine = routine };
             Engine.coroutines.Add(coroutine);
-            Engine.Resume(coroutine);
+            coroutine.Resume();
             return coroutine;
         }
     }
@@ -104,10 +104,18 @@ namespace UnityEngine
         internal int frame;
         internal float until;
         internal bool done;
+
+        // null waits a frame; there is no time scale, so both kinds of wait run on one clock.
+        internal void Resume()
+        {
+            done = owner.destroyed || !routine.MoveNext();
+            frame = Engine.frameCount;
+            until = routine.Current is WaitForSeconds wait ? Engine.time + wait.seconds : 0;
+        }
     }
 
     /// <summary>
-    /// The player loop. The host hands in the build order and a builder that makes a scene's
+    /// The player loop: the host hands in the build order and a builder that makes a scene's
     /// objects, then runs frames of a fixed step.
     /// </summary>
     public static class Engine
@@ -131,12 +139,7 @@ namespace UnityEngine
         public static void Start(string[] buildOrder, Action<string> build)
         {
             objects.ToList().ForEach(Destroy);
-            frameCount = 0;
-            quit = false;
-            pending = null;
-            loading = null;
-            scenes = buildOrder;
-            _build = build;
+            (frameCount, quit, pending, loading, scenes, _build) = (0, false, null, null, buildOrder, build);
             PlayerPrefs.Read();
             Load(scenes[0]);
         }
@@ -153,24 +156,14 @@ namespace UnityEngine
         {
             frameCount++;
             Wake();
-            foreach (Component component in Components())
+            foreach (Component component in Components().Where(c => !c.started))
             {
-                if (!component.started)
-                {
-                    component.started = true;
-                    if (Call(component, "Start") is IEnumerator routine)
-                        ((MonoBehaviour)component).StartCoroutine(routine);
-                }
+                component.started = true;
+                if (Call(component, "Start") is IEnumerator routine)
+                    ((MonoBehaviour)component).StartCoroutine(routine);
             }
-            foreach (Component component in Components())
-            {
-                Call(component, "Update");
-            }
-            foreach (Coroutine coroutine in coroutines.ToList())
-            {
-                if (coroutine.frame < frameCount && time >= coroutine.until - Step / 2)
-                    Resume(coroutine);
-            }
+            Components().ForEach(c => Call(c, "Update"));
+            coroutines.Where(c => c.frame < frameCount && time >= c.until - Step / 2).ToList().ForEach(c => c.Resume());
             coroutines.RemoveAll(c => c.done);
             if (loading != null && (loading.progress += 0.25f) >= 1f)
                 pending = loading.scene;
@@ -178,28 +171,9 @@ namespace UnityEngine
                 Load(pending);
         }
 
-        /// <summary>Calls a method of that name on each component of the object that has it.</summary>
-        public static bool Send(GameObject target, string method, params object[] args)
-        {
-            bool found = false;
-            foreach (Component component in target.components.ToList())
-            {
-                found |= Call(component, method, args) != null;
-            }
-            return found;
-        }
-
-        internal static void Resume(Coroutine coroutine)
-        {
-            if (coroutine.owner.destroyed || !coroutine.routine.MoveNext())
-            {
-                coroutine.done = true;
-                return;
-            }
-            // null waits a frame; there is no time scale, so both kinds of wait run on one clock.
-            coroutine.frame = frameCount;
-            coroutine.until = coroutine.routine.Current is WaitForSeconds wait ? time + wait.seconds : 0;
-        }
+        /// <summary>Calls a method of that name on each component of the object; false where none has it.</summary>
+        public static bool Send(GameObject target, string method, params object[] args) =>
+            target.components.ToList().Select(c => Call(c, method, args)).ToList().Any(result => result != null);
 
         internal static void Destroy(GameObject target)
         {
@@ -216,19 +190,16 @@ namespace UnityEngine
         // Awake runs once on each component of the active objects, at the load or when activated.
         private static void Wake()
         {
-            foreach (Component component in Components())
+            foreach (Component component in Components().Where(c => !c.awoken))
             {
-                if (!component.awoken)
-                {
-                    component.awoken = true;
-                    Call(component, "Awake");
-                }
+                component.awoken = true;
+                Call(component, "Awake");
             }
         }
 
         private static List<Component> Components() => Active.SelectMany(o => o.components).ToList();
 
-        // Returns the method's result, or false where it returns nothing, or null where there is no such method.
+        // Returns the method's result, false where it returns nothing, null where there is no such method.
         private static object Call(Component component, string method, params object[] args)
         {
             MethodInfo info = component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -250,11 +221,6 @@ namespace UnityEngine
         private static void Load(string name)
         {
             pending = null;
-            if (!scenes.Contains(name))
-            {
-                Debug.LogError($"Scene '{name}' is not in the build order");
-                return;
-            }
             objects.Where(o => !o.kept).ToList().ForEach(Destroy);
             scene = name;
             _build(name);
