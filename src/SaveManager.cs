@@ -11,7 +11,8 @@ public class SaveManager : MonoBehaviour
     private bool[] activeSpawn;
     private bool[] activeTrigger;
     GameObject player;
-    private void Awake()
+    // Start, not Awake: the saved points must replace the ones that InstanceManager.Start lays out.
+    private void Start()
     {
         if (_instance == null)
         {

@@ -46,6 +46,7 @@ public class SurvivalController : MonoBehaviour
         // together.
         survivals--;
         survivalFind++;
+        SaveManager._instance.Save();
         GameSavedUiText.text = GameSavedText;
         StartCoroutine(DeleteText());
     }

@@ -42,7 +42,6 @@ public class fuelcontroller : MonoBehaviour
 
     private void Update()
     {
-        Fuel = MaxFuel;
         SpriteController();
         if (Fuel <= 0)
         {

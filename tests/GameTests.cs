@@ -38,6 +38,8 @@ public class GameTests
 
     private static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
+    private static string Points() => string.Join(" ", GameObject.FindGameObjectsWithTag("SpawnPoint").Concat(GameObject.FindGameObjectsWithTag("TriggerPoint")).Select(o => o.name));
+
     private static int Shown(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 
     [Fact]
@@ -100,7 +102,7 @@ public class GameTests
         Run("wait 7");
         Assert.Equal(" ", Get<Text>("SavedText").text);
         Get<SurvivalController>("Player").survivals = 1;
-        Run("call SaveManager Save", "call Player SurvivalFind", "wait 0.1");
+        Run("call Player SurvivalFind", "wait 0.1");
         Assert.Equal(("GameOverScene", false), (Engine.scene, PlayerPrefs.HasKey("survival")));
     }
 
@@ -129,19 +131,52 @@ public class GameTests
     }
 
     [Fact]
-    public void ContinueIsHiddenWithoutASave()
+    public void AFindSavesTheRunThatContinueBringsBackAfterARestart()
     {
         Menu();
         Assert.Null(GameObject.Find("Continue"));
+        Run("call MenuController StartGame", "wait 0.1", "move Player 4 0 7", "call Player TriggerCheck");
+        GameObject.Find("Player").transform.rotation = new Quaternion(0, 0.6f, 0, 0.8f);
+        Get<InstanceManager>("InstanceManager").TriggerCount = 3;
+        Run("call Player SurvivalFind");
+        string points = Points();
+        Program.Start();
+        Menu();
+        Assert.NotNull(GameObject.Find("Continue"));
+        Run("call MenuController StartSavedGame", "wait 0.1");
+        Transform player = GameObject.Find("Player").transform;
+        SurvivalController survival = player.GetComponent<SurvivalController>();
+        Assert.Equal((points, new Vector3(4, 0, 7), new Quaternion(0, 0.6f, 0, 0.8f), 9, 1, 3),
+            (Points(), player.position, player.rotation, survival.survivals, survival.survivalFind, Get<InstanceManager>("InstanceManager").TriggerCount));
     }
 
     [Fact]
-    public void LeavingAFuelPickupRemovesIt()
+    public void FuelPickupsShowByTwoInThreeAndTheTankDrainsToTheGameOver()
+    {
+        Menu();
+        int shown = 0;
+        for (int i = 0; i < 30; i++)
+        {
+            SceneManager.LoadScene(1);
+            Run("wait 0.1");
+            shown += Shown("SpawnPointFuel");
+        }
+        Assert.InRange(shown, 60, 100);
+        Run("wait 5");
+        Assert.Equal((99, 100), (Get<Slider>("FuelSlider").value, Get<Slider>("FuelSlider").maxValue));
+        Run("wait 495");
+        Assert.Equal((0, true, false), (Get<Slider>("FuelSlider").value, GameObject.Find("Panel") != null, GameObject.Find("HUD") != null));
+    }
+
+    [Fact]
+    public void EnteringAFuelPickupFillsTheTankAndLeavingRemovesIt()
     {
         Game();
         GameObject pickup = Engine.Objects.First(o => o.tag == "SpawnPointFuel");
         pickup.SetActive(true);
-        Run($"enter {pickup.name} Player", $"exit {pickup.name} Player");
+        Run("wait 10", $"enter {pickup.name} Player");
+        Assert.Equal(100, Get<Slider>("FuelSlider").value);
+        Run($"exit {pickup.name} Player");
         Assert.True(pickup == null);
     }
 
