@@ -119,7 +119,9 @@ public static class Program
                 fuel.fuelslider = Make("FuelSlider").AddComponent<Slider>();
                 fuel.Panel = Make("Panel", active: false);
                 fuel.HUD = Make("HUD");
-                InstanceManager instances = Make("InstanceManager").AddComponent<InstanceManager>();
+                // SaveManager comes first: its execution order, not the scene's, starts it after the others.
+                SaveManager save = Make("SaveManager").AddComponent<SaveManager>();
+                InstanceManager instances = save.instanceManager = Make("InstanceManager").AddComponent<InstanceManager>();
                 instances.TriggerCount = 2;
                 for (int i = 0; i < 12; i++)
                 {
@@ -135,7 +137,6 @@ public static class Program
                     pickup.AddComponent<Collider>();
                     pickup.AddComponent<trigger>();
                 }
-                Make("SaveManager").AddComponent<SaveManager>().instanceManager = instances;
                 break;
             case "MenuScene":
                 GameObject continueButton = Make("Continue");

@@ -79,7 +79,7 @@ public class InstanceManager : MonoBehaviour
         while(n < TriggerCount)
         {
             int spawnIndex = Random.Range(0, triggerPoints.Length);
-            if (!triggerPoints[spawnIndex].activeSelf)
+            if (triggerPoints[spawnIndex] != null && !triggerPoints[spawnIndex].activeSelf)
             {
                 triggerPoints[spawnIndex].SetActive(true);
                 n++;
@@ -87,7 +87,7 @@ public class InstanceManager : MonoBehaviour
             }
             else
             {
-                // After hitting an active point, this checks whether any entry has been destroyed.
+                // After hitting an active or destroyed point, this checks whether any entry has been destroyed.
                 bool isActive = false;
                 for (int i = 0; i < triggerPoints.Length; i++)
                 {
@@ -101,10 +101,10 @@ public class InstanceManager : MonoBehaviour
                         isActive = false;
                     }                  
                 }
-                if (isActive == false)
+                if (isActive == false || System.Array.TrueForAll(triggerPoints, point => point == null || point.activeSelf))
                 {
-                    // If no entry has been destroyed, the loop ends early, possibly with fewer
-                    // than TriggerCount points on.
+                    // If no entry has been destroyed, or no point is left to turn on, the loop ends
+                    // early, possibly with fewer than TriggerCount points on.
                     n = TriggerCount;
                 }
             }

@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 /// Keeps the active state of spawn and trigger points, the player's pose and the survivor counters
 /// in PlayerPrefs so a run can be resumed.
 /// </summary>
+[DefaultExecutionOrder(1)]
 public class SaveManager : MonoBehaviour
 {
     public static SaveManager _instance;
@@ -11,7 +12,8 @@ public class SaveManager : MonoBehaviour
     private bool[] activeSpawn;
     private bool[] activeTrigger;
     GameObject player;
-    // Start, not Awake: the saved points must replace the ones that InstanceManager.Start lays out.
+    // Start, not Awake, and after the other scripts: the saved points must replace the ones that
+    // InstanceManager.Start lays out.
     private void Start()
     {
         if (_instance == null)
@@ -47,7 +49,8 @@ public class SaveManager : MonoBehaviour
         }
         for (int i = 0; i < InstanceManager._instance.triggerPoints.Length; i++)
         {
-            activeTrigger[i] = InstanceManager._instance.triggerPoints[i].activeSelf;
+            // A destroyed point is kept as hidden.
+            activeTrigger[i] = InstanceManager._instance.triggerPoints[i] != null && InstanceManager._instance.triggerPoints[i].activeSelf;
 
         }
        

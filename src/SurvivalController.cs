@@ -48,13 +48,13 @@ public class SurvivalController : MonoBehaviour
         survivalFind++;
         SaveManager._instance.Save();
         GameSavedUiText.text = GameSavedText;
+        // Only the latest find's timer blanks the message.
+        StopAllCoroutines();
         StartCoroutine(DeleteText());
     }
 
     IEnumerator DeleteText()
     {
-        // A second find within 7 seconds starts another coroutine, so the first one's timer can
-        // blank the message early.
         yield return new WaitForSeconds(7f);
         GameSavedUiText.text = " ";
     }

@@ -43,7 +43,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public bool activeSelf => active;
+        public bool activeSelf => destroyed ? throw new InvalidOperationException(name + " has been destroyed") : active;
 
         public void SetActive(bool value) => active = value;
 
@@ -95,6 +95,8 @@ namespace UnityEngine
             coroutine.Resume();
             return coroutine;
         }
+
+        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
     }
 
     public class Coroutine
@@ -197,7 +199,9 @@ namespace UnityEngine
             }
         }
 
-        private static List<Component> Components() => Active.SelectMany(o => o.components).ToList();
+        // In the scene's order, except where a script's DefaultExecutionOrder sets it.
+        private static List<Component> Components() =>
+            Active.SelectMany(o => o.components).OrderBy(c => c.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList();
 
         // Returns the method's result, false where it returns nothing, null where there is no such method.
         private static object Call(Component component, string method, params object[] args)

@@ -98,4 +98,11 @@ namespace UnityEngine
     public class HideInInspector : Attribute
     {
     }
+
+    public class DefaultExecutionOrder : Attribute
+    {
+        public readonly int order;
+
+        public DefaultExecutionOrder(int order) => this.order = order;
+    }
 }

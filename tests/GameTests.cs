@@ -116,6 +116,10 @@ public class GameTests
         Assert.InRange(shown, 1, 2);
         Run("call Player TriggerCheck");
         Assert.InRange(Shown("TriggerPoint"), shown, shown + 2);
+        // A destroyed point is passed over, and a find still saves the run.
+        GameObject.Destroy(Engine.Objects.First(o => o.tag == "TriggerPoint"));
+        string output = Run("call Player TriggerCheck", "call Player TriggerCheck", "call Player TriggerCheck", "call Player TriggerCheck", "call Player SurvivalFind");
+        Assert.Equal((5, 5, false), (Shown("TriggerPoint"), PlayerPrefsX.GetBoolArray("TriggerPoints").Count(b => b), output.Contains("Error")));
     }
 
     [Fact]
