@@ -49,7 +49,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            T component = new T { gameObject = this };
+            T component = new T { gameObject = this, order = typeof(T).GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0 };
             components.Add(component);
             return component;
         }
@@ -65,6 +65,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal bool awoken, started;
+        internal int order;
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
@@ -200,8 +201,7 @@ namespace UnityEngine
         }
 
         // In the scene's order, except where a script's DefaultExecutionOrder sets it.
-        private static List<Component> Components() =>
-            Active.SelectMany(o => o.components).OrderBy(c => c.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList();
+        private static List<Component> Components() => Active.SelectMany(o => o.components).OrderBy(c => c.order).ToList();
 
         // Returns the method's result, false where it returns nothing, null where there is no such method.
         private static object Call(Component component, string method, params object[] args)
