@@ -30,10 +30,9 @@ namespace CarsBattleRoyal
 
         public void OnDrag(PointerEventData eventData)
         {
-            float dragDelatX = eventData.delta.x;
             // Horizontal drag pixels add straight to the dB value; the int cast drops fractions
             // before saving.
-            PlayerPrefs.SetInt(_prefsName, (int)Mathf.Clamp(PlayerPrefs.GetInt(_prefsName, 0) + dragDelatX, -80, 0));
+            PlayerPrefs.SetInt(_prefsName, (int)Mathf.Clamp(PlayerPrefs.GetInt(_prefsName, 0) + eventData.delta.x, -80, 0));
             PlayerPrefs.Save();
             SetChange();
         }
