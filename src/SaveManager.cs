@@ -37,11 +37,8 @@ public class SaveManager : MonoBehaviour
     public void Save()
     {
 
-        int arraySpawn = InstanceManager._instance.spawnPoints.Length;
-        int arrayTrigger = InstanceManager._instance.triggerPoints.Length;
-        
-        activeSpawn = new bool[arraySpawn];
-        activeTrigger = new bool[arrayTrigger];
+        activeSpawn = new bool[InstanceManager._instance.spawnPoints.Length];
+        activeTrigger = new bool[InstanceManager._instance.triggerPoints.Length];
         for (int i = 0; i < InstanceManager._instance.spawnPoints.Length; i++)
         {
             activeSpawn[i] = InstanceManager._instance.spawnPoints[i].activeSelf;
