@@ -88,20 +88,20 @@ public class InstanceManager : MonoBehaviour
             else
             {
                 // After hitting an active or destroyed point, this checks whether any entry has been destroyed.
-                bool isActive = false;
+                bool isDestroyed = false;
                 for (int i = 0; i < triggerPoints.Length; i++)
                 {
                     if (triggerPoints[i] == null)                                                         
                     {
-                        isActive = true;
+                        isDestroyed = true;
                         break;
                     }
                     else
                     {
-                        isActive = false;
+                        isDestroyed = false;
                     }                  
                 }
-                if (isActive == false || System.Array.TrueForAll(triggerPoints, point => point == null || point.activeSelf))
+                if (isDestroyed == false || System.Array.TrueForAll(triggerPoints, point => point == null || point.activeSelf))
                 {
                     // If no entry has been destroyed, or no point is left to turn on, the loop ends
                     // early, possibly with fewer than TriggerCount points on.
