@@ -24,8 +24,8 @@ public class fuelcontroller : MonoBehaviour
         for (int i = 0; i < spawnPoints.Length; i++)
         {
             // Range(-1, 2) returns -1, 0 or 1, so each fuel point stays on with a 2/3 chance.
-            int spawnIndex = Random.Range(-1, 2);
-            if (spawnIndex != 0)
+            int roll = Random.Range(-1, 2);
+            if (roll != 0)
             {
                 spawnPoints[i].SetActive(true);
             }
